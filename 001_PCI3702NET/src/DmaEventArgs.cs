@@ -1,0 +1,12 @@
+namespace PCI3702_NET
+{
+    /// <summary>
+    /// Reused across interrupts, so a handler must copy fields it wants to keep.
+    /// </summary>
+    public class DmaEventArgs
+    {
+        public bool fifoOverflow;
+        public uint interruptMask;
+        public uint size;
+    }
+}
