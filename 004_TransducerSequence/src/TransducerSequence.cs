@@ -317,6 +317,7 @@ namespace TransducerSequence
         {
             int ret = board.StopTransducerAcquisition();
             displayTimer.Stop();
+            readData = null;
             if (ret != 0)
             {
                 MessageBox.Show("StopTransducerAcquisition error : " + ret);

@@ -1,0 +1,18 @@
+# Builds the board stand-in (stubs/), the four projects and the tests.
+STUBS := $(CURDIR)/stubs/lib
+export LD_LIBRARY_PATH := $(STUBS):$(LD_LIBRARY_PATH)
+
+build: $(STUBS)/libPCI3702.so $(STUBS)/libPCI3701.so
+	dotnet build tests/Tests.csproj
+
+$(STUBS)/lib%.so: stubs/board.c
+	mkdir -p $(STUBS)
+	gcc -shared -fPIC -O2 -DBOARD=$* $(if $(filter PCI3701,$*),-DPCI3701_ONLY) -o $@ $< -lpthread
+
+test: build
+	xvfb-run -a dotnet test tests/Tests.csproj --no-build
+
+run: build
+	cd 004_TransducerSequence/bin/Debug && mono TransducerSequence.exe
+
+.PHONY: build test run
