@@ -26,11 +26,10 @@ namespace PCI3702_NET
         public static extern Int16 i_PCI3702_GetNumberOfBoards(out byte pb_NbrOfBoards);
 
         /// <summary>
-        /// The identifier is declared as an out byte array, so the marshaller supplies the buffer
-        /// and dw_IdentifierStringSize is not tied to a caller array.
+        /// The driver fills the caller's identifier buffer, which dw_IdentifierStringSize sizes.
         /// </summary>
         [DllImport("PCI3702.dll")]
-        public static extern Int16 i_PCI3702_GetBoardInformation(byte b_BoardIndex, UInt32 dw_IdentifierStringSize, out byte[] pc_Identifier, out UInt32 pdw_UINumber,
+        public static extern Int16 i_PCI3702_GetBoardInformation(byte b_BoardIndex, UInt32 dw_IdentifierStringSize, byte[] pc_Identifier, out UInt32 pdw_UINumber,
            out UInt32 pdw_DeviceNumber, out UInt32 pdw_BusNumber, out UInt32 pdw_BaseAddress0, out UInt32 pdw_BaseAddress1, out UInt32 pdw_BaseAddress2,
             out UInt32 pdw_BaseAddress3, out byte pb_Interrupt);
 
@@ -38,11 +37,10 @@ namespace PCI3702_NET
         public static extern Int16 i_PCI3702_OpenBoardViaIndex(byte b_BoardIndex, out IntPtr ph_DeviceHandle);
 
         /// <summary>
-        /// The identifier is also an out byte array here, so the caller cannot pass in an
-        /// identifier to look up.
+        /// The caller passes in the identifier to look up, as a null-terminated ANSI string.
         /// </summary>
         [DllImport("PCI3702.dll")]
-        public static extern Int16 i_PCI3702_OpenBoardViaIdentifier(out byte[] pc_Identifier, out IntPtr ph_DeviceHandle);
+        public static extern Int16 i_PCI3702_OpenBoardViaIdentifier(byte[] pc_Identifier, out IntPtr ph_DeviceHandle);
 
         [DllImport("PCI3702.dll")]
         public static extern Int16 i_PCI3702_CloseBoard(IntPtr h_DeviceHandle);

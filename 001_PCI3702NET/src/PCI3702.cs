@@ -109,9 +109,8 @@ namespace PCI3702_NET
                 return null;
             }
 
-            // An index equal to numberOfBoards passes this check. A valid index must also fit in a
-            // byte because of the cast below.
-            if (index < 0 || index > numberOfBoards)
+            // A valid index must also fit in a byte because of the cast below.
+            if (index < 0 || index >= numberOfBoards)
             {
                 Console.WriteLine("Invalid index!");
                 return null;

@@ -31,7 +31,7 @@ namespace PCI3701_NET
         [System.Runtime.InteropServices.DllImport("PCI3701.dll", EntryPoint = "i_PCI3701_GetBoardInformation")]
         public static extern Int16 i_PCI3701_GetBoardInformation(Byte b_BoardIndex,
                                                                             UInt32 dw_IdentifierStringSize,
-                                                                   out Byte[] pc_Identifier,
+                                                                   Byte[] pc_Identifier,
                                                                    out UInt32 pdw_UINumber,
                                                                    out UInt32 pdw_DeviceNumber,
                                                                    out UInt32 pdw_BusNumber,
@@ -51,7 +51,7 @@ namespace PCI3701_NET
                                                    out IntPtr ph_DeviceHandle);
 
         [System.Runtime.InteropServices.DllImport("PCI3701.dll", EntryPoint = "i_PCI3701_OpenBoardViaIdentifier")]
-        public static extern Int16 i_PCI3701_OpenBoardViaIdentifier(out Byte[] pc_Identifier,
+        public static extern Int16 i_PCI3701_OpenBoardViaIdentifier(Byte[] pc_Identifier,
                                                                      out IntPtr ph_DeviceHandle);
 
         /// <summary>
