@@ -549,17 +549,12 @@ int16_t I(SetDigitalOutputMemoryOff)(void *device) { BEGIN(device); outputMemory
 
 int16_t I(Get1DigitalOutputStatus)(void *device, uint8_t channel, uint8_t *outputStatus)
 {
-    BEGIN(device);
-    CHECK(channel < 8, "Invalid digital channel");
-    *outputStatus = (outputs >> channel) & 1;
-    return done(0);
+    return I(Read1DigitalInput)(device, channel, outputStatus);
 }
 
 int16_t I(Get8DigitalOutputsStatus)(void *device, uint8_t *outputStatus)
 {
-    BEGIN(device);
-    *outputStatus = outputs;
-    return done(0);
+    return I(Read8DigitalInputs)(device, outputStatus);
 }
 
 /* Timer: time base 0 us, 1 ms, 2 s; counts down from reloadValue. */
