@@ -1,9 +1,10 @@
-# Builds the board stand-in (stubs/), the four projects and the tests.
+# Builds the board stand-in (stubs/), the four projects, the example and the tests.
 STUBS := $(CURDIR)/stubs/lib
 export LD_LIBRARY_PATH := $(STUBS):$(LD_LIBRARY_PATH)
 
 build: $(STUBS)/libPCI3702.so $(STUBS)/libPCI3701.so
 	dotnet build tests/Tests.csproj
+	dotnet build examples/BoardInfo/BoardInfo.csproj
 
 $(STUBS)/lib%.so: stubs/board.c
 	mkdir -p $(STUBS)
@@ -15,4 +16,7 @@ test: build
 run: build
 	cd 004_TransducerSequence/bin/Debug && mono TransducerSequence.exe
 
-.PHONY: build test run
+example: build
+	mono examples/BoardInfo/bin/Debug/BoardInfo.exe 004_TransducerSequence/Utils/LVDT.dat
+
+.PHONY: build test run example
