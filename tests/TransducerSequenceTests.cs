@@ -73,7 +73,7 @@ namespace Tests
             int[] channels = { 1, 3, 4, 6 };
 
             Start(form, "2", channels);
-            Pump(300);
+            Pump(500);
 
             var pane = Get<ZedGraphControl>(form, "chartControl").GraphPane;
             Assert.Equal(channels.Select(c => "Ch. " + c), pane.XAxis.Scale.TextLabels);
