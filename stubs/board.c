@@ -103,9 +103,10 @@ static void call(handle_t *h, uint8_t overflow, uint32_t source, uint32_t mask, 
         routine(h, overflow, source, mask, args, size);
 }
 
+static const double units[3] = { 1e-6, 1e-3, 1.0 };
+
 static uint16_t timerValue(void)
 {
-    static const double units[3] = { 1e-6, 1e-3, 1.0 };
     if (!timer.running)
         return timer.value;
     uint64_t elapsed = (uint64_t)((now() - timer.start) / units[timer.base]);
@@ -114,7 +115,6 @@ static uint16_t timerValue(void)
 
 static void *work(void *unused)
 {
-    static const double units[3] = { 1e-6, 1e-3, 1.0 };
     for (;;) {
         usleep(1000);
         pthread_mutex_lock(&callLock);
