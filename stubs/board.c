@@ -105,12 +105,11 @@ static void call(handle_t *h, uint8_t overflow, uint32_t source, uint32_t mask, 
 
 static const double units[3] = { 1e-6, 1e-3, 1.0 };
 
+static uint64_t timerElapsed(void) { return (uint64_t)((now() - timer.start) / units[timer.base]); }
+
 static uint16_t timerValue(void)
 {
-    if (!timer.running)
-        return timer.value;
-    uint64_t elapsed = (uint64_t)((now() - timer.start) / units[timer.base]);
-    return (uint16_t)(timer.reload - elapsed % timer.reload);
+    return timer.running ? (uint16_t)(timer.reload - timerElapsed() % timer.reload) : timer.value;
 }
 
 static void *work(void *unused)
@@ -146,7 +145,7 @@ static void *work(void *unused)
             }
         }
         if (timer.running) {
-            uint64_t periods = (uint64_t)((now() - timer.start) / units[timer.base]) / timer.reload;
+            uint64_t periods = timerElapsed() / timer.reload;
             if (periods > timer.fired) {
                 timer.fired = periods;
                 if (timer.interrupt)
