@@ -39,7 +39,9 @@ static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 /* Held by the worker while it calls routines, so that Stop, Reset and Close can wait for a call
  * in progress; recursive, since the routine itself may call them. */
 static pthread_mutex_t callLock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
-static int workerStarted;
+/* The worker runs only while something needs it: 0 none, 1 running, 2 ended and not yet joined. */
+static pthread_t worker;
+static int workerState;
 
 static type_t types[256] = {
     [0] = { 1, 2.0, 150.0, 5000.0, 3.0, 200.0, 1 },
@@ -66,7 +68,9 @@ static double now(void)
 
 static uint16_t raw(uint8_t channel) { return (uint16_t)((channel + 1) * 4096); }
 
-static int done(int status) { pthread_mutex_unlock(&lock); return status; }
+static void startWorker(void);
+
+static int done(int status) { startWorker(); pthread_mutex_unlock(&lock); return status; }
 
 static int fail(handle_t *h, const char *text)
 {
@@ -74,12 +78,31 @@ static int fail(handle_t *h, const char *text)
     return done(1);
 }
 
-/* Waits for a routine call in progress, after the lock is released. */
+/* Under the lock: whether an installed routine, a sequence, an auto-refresh, the timer or a
+ * simulated interrupt needs the worker. */
+static int needed(void)
+{
+    int n = seq.state || autoRefresh.count || timer.running || pending.owner;
+    for (int i = 0; i < handleCount && !n; i++)
+        n = handles[i].open && handles[i].routine;
+    return n;
+}
+
+/* After the lock is released: waits for a routine call in progress and, once nothing needs the
+ * worker, for it to end; not on the worker itself, from inside the routine. */
 static int quiesce(void)
 {
     pthread_mutex_lock(&callLock);
     pthread_mutex_unlock(&callLock);
-    return 0;
+    pthread_mutex_lock(&lock);
+    if (workerState && pthread_equal(pthread_self(), worker))
+        return done(0);
+    while (workerState == 1 && !needed()) {
+        pthread_mutex_unlock(&lock);
+        usleep(1000);
+        pthread_mutex_lock(&lock);
+    }
+    return done(0);
 }
 
 static handle_t *known(void *device)
@@ -118,6 +141,12 @@ static void *work(void *unused)
         usleep(1000);
         pthread_mutex_lock(&callLock);
         pthread_mutex_lock(&lock);
+        if (!needed()) {
+            workerState = 2;
+            pthread_mutex_unlock(&lock);
+            pthread_mutex_unlock(&callLock);
+            return unused;
+        }
         handle_t *dmaTo = NULL, *endTo = NULL, *timerTo = NULL, *testTo = pending.owner;
         uint32_t n = 0, endArgs[1];
         uint8_t overflow = fifoOverflow;
@@ -170,15 +199,21 @@ static void *work(void *unused)
     return unused;
 }
 
+/* Under the lock, from done: joins an ended worker, and starts one if something needs it. */
+static void startWorker(void)
+{
+    if (workerState == 2) {
+        pthread_join(worker, NULL);
+        workerState = 0;
+    }
+    if (!workerState && needed() && pthread_create(&worker, NULL, work, NULL) == 0)
+        workerState = 1;
+}
+
 static int openHandle(void **deviceHandle)
 {
-    pthread_t worker;
     if (handleCount == MAX_HANDLES)
         return fail(NULL, "Too many open handles");
-    if (!workerStarted && pthread_create(&worker, NULL, work, NULL) == 0) {
-        pthread_detach(worker);
-        workerStarted = 1;
-    }
     handles[handleCount].open = 1;
     *deviceHandle = &handles[handleCount++];
     return done(0);
@@ -291,6 +326,7 @@ int16_t I(SimulateInterrupt)(void *device, uint8_t overflow, uint32_t source, ui
     pending.mask = mask;
     pending.size = argsSize;
     pending.owner = h;
+    startWorker();
     while (pending.owner) {
         pthread_mutex_unlock(&lock);
         usleep(1000);
