@@ -32,9 +32,20 @@ namespace Tests
             return kind == "PCI3702" ? (dynamic)PCI3702.OpenBoard(index) : PCI3701.OpenBoard(index);
         }
 
+        private static IntPtr Handle(object board)
+        {
+            return (IntPtr)board.GetType().GetField("handle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(board);
+        }
+
+        private static short Call(string kind, string name, params object[] args)
+        {
+            Type calls = kind == "PCI3702" ? typeof(PCI3702_NET.DllImport) : typeof(PCI3701_NET.DllImport);
+            return (short)calls.GetMethod("i_" + kind + "_" + name).Invoke(null, args);
+        }
+
         private static void Interrupt(object board, byte overflow, uint source, uint mask, params uint[] args)
         {
-            IntPtr handle = (IntPtr)board.GetType().GetField("handle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(board);
+            IntPtr handle = Handle(board);
             short status = board is PCI3702
                 ? i_PCI3702_SimulateInterrupt(handle, overflow, source, mask, args, (uint)args.Length)
                 : i_PCI3701_SimulateInterrupt(handle, overflow, source, mask, args, (uint)args.Length);
@@ -45,7 +56,13 @@ namespace Tests
         public void BoardZeroOpensAndABadIndexIsRefused(string kind)
         {
             Assert.Equal(1, kind == "PCI3702" ? PCI3702.GetBoardCount() : PCI3701.GetBoardCount());
-            Assert.NotNull(Open(kind));
+            dynamic board = Open(kind);
+            IntPtr handle = Handle(board);
+            if (kind == "PCI3702")
+            {
+                board.Dispose();
+                Assert.NotEqual(0, Call(kind, "GetDeviceDriverVersion", handle, 0));
+            }
 
             TextWriter console = Console.Out;
             var output = new StringWriter();
@@ -241,20 +258,17 @@ namespace Tests
         [Theory, MemberData(nameof(Kinds))]
         public void RawCallsGiveTheBoardInformationAndOpenByIdentifier(string kind)
         {
-            Type calls = kind == "PCI3702" ? typeof(PCI3702_NET.DllImport) : typeof(PCI3701_NET.DllImport);
-            Func<string, object[], short> call = (name, args) => (short)calls.GetMethod("i_" + kind + "_" + name).Invoke(null, args);
-
             var identifier = new byte[32];
             var information = new object[] { (byte)0, 32u, identifier, 0u, 0u, 0u, 0u, 0u, 0u, 0u, (byte)0 };
-            Assert.Equal(0, call("GetBoardInformation", information));
+            Assert.Equal(0, Call(kind, "GetBoardInformation", information));
             Assert.Equal(kind + "-SIM-0", Encoding.ASCII.GetString(identifier).TrimEnd('\0'));
-            Assert.Equal(0, call("GetDLLVersion", new object[] { 0 }));
+            Assert.Equal(0, Call(kind, "GetDLLVersion", 0));
 
             var open = new object[] { identifier, IntPtr.Zero };
-            Assert.Equal(0, call("OpenBoardViaIdentifier", open));
-            Assert.Equal(0, call("GetDeviceDriverVersion", new object[] { open[1], 0 }));
-            Assert.Equal(0, call("CloseBoard", new object[] { open[1] }));
-            Assert.NotEqual(0, call("OpenBoardViaIdentifier", new object[] { Encoding.ASCII.GetBytes("other\0"), IntPtr.Zero }));
+            Assert.Equal(0, Call(kind, "OpenBoardViaIdentifier", open));
+            Assert.Equal(0, Call(kind, "GetDeviceDriverVersion", open[1], 0));
+            Assert.Equal(0, Call(kind, "CloseBoard", open[1]));
+            Assert.NotEqual(0, Call(kind, "OpenBoardViaIdentifier", Encoding.ASCII.GetBytes("other\0"), IntPtr.Zero));
         }
     }
 

@@ -7,7 +7,7 @@ namespace PCI3702_NET
     /// Instances come only from OpenBoard. The private constructor leaves the handle zero until
     /// OpenBoard assigns it.
     /// </summary>
-    public class PCI3702
+    public class PCI3702 : IDisposable
     {
         #region public members
 
@@ -81,14 +81,28 @@ namespace PCI3702_NET
 
         /// <summary>
         /// The finalizer closes the board on the GC thread. Because the delegate dies with this
-        /// object, the interrupt routine needs to be reset before that.
+        /// object, the interrupt routine is reset before that.
         /// </summary>
         ~PCI3702()
         {
+            DllImport.i_PCI3702_ResetBoardIntRoutine(this.handle);
             DllImport.i_PCI3702_CloseBoard(this.handle);
  
             index = -1;
             handle = IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Releases the board now, as the finalizer would, so that it no longer waits for the GC.
+        /// </summary>
+        public void Dispose()
+        {
+            DllImport.i_PCI3702_ResetBoardIntRoutine(this.handle);
+            DllImport.i_PCI3702_CloseBoard(this.handle);
+
+            index = -1;
+            handle = IntPtr.Zero;
+            GC.SuppressFinalize(this);
         }
         #region static members
 
