@@ -58,11 +58,8 @@ namespace Tests
             Assert.Equal(1, kind == "PCI3702" ? PCI3702.GetBoardCount() : PCI3701.GetBoardCount());
             dynamic board = Open(kind);
             IntPtr handle = Handle(board);
-            if (kind == "PCI3702")
-            {
-                board.Dispose();
-                Assert.NotEqual(0, Call(kind, "GetDeviceDriverVersion", handle, 0));
-            }
+            board.Dispose();
+            Assert.NotEqual(0, Call(kind, "GetDeviceDriverVersion", handle, 0));
 
             TextWriter console = Console.Out;
             var output = new StringWriter();

@@ -7,7 +7,7 @@ namespace PCI3701_NET
     /// One open board. Instances come only from OpenBoard, and each exposes the driver functions
     /// for its handle as instance methods.
     /// </summary>
-    public class PCI3701
+    public class PCI3701 : IDisposable
     {
         #region Fields
         /// <summary>
@@ -52,15 +52,29 @@ namespace PCI3701_NET
         }
 
         /// <summary>
-        /// With no Dispose, the board closes only when the finalizer runs on the finalizer thread,
-        /// at a time the GC chooses.
+        /// Without Dispose, the board closes only when the finalizer runs on the finalizer thread,
+        /// at a time the GC chooses. The routine is reset first, because the delegate dies with
+        /// this object.
         /// </summary>
         ~PCI3701()
         {
             // Cierra el dispositivo
+            DllImport.i_PCI3701_ResetBoardIntRoutine(handle);
             DllImport.i_PCI3701_CloseBoard(handle);            
             index = -1;
             handle = IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Releases the board now, as the finalizer would, so that it no longer waits for the GC.
+        /// </summary>
+        public void Dispose()
+        {
+            DllImport.i_PCI3701_ResetBoardIntRoutine(handle);
+            DllImport.i_PCI3701_CloseBoard(handle);
+            index = -1;
+            handle = IntPtr.Zero;
+            GC.SuppressFinalize(this);
         }
 
         #endregion
