@@ -168,44 +168,37 @@ namespace PCI3702_NET
 
         protected virtual void OnCounterOverflowEventReceived()
         {
-            if (CounterOverflowEventReceived != null)
-                CounterOverflowEventReceived(this);
+            CounterOverflowEventReceived?.Invoke(this);
         }
 
         protected virtual void OnEndOfSequenceEventReceived(EndOfSequenceEventArgs eventArgs)
         {
-            if (EndOfSequenceEventReceived != null)
-                EndOfSequenceEventReceived(this, eventArgs);
+            EndOfSequenceEventReceived?.Invoke(this, eventArgs);
         }
 
         protected virtual void OnDmaEventReceived(DmaEventArgs eventArgs)
         {
-            if (DmaEventReceived != null)
-                DmaEventReceived(this, eventArgs);
+            DmaEventReceived?.Invoke(this, eventArgs);
         }
 
         protected virtual void OnDmaCounterEventReceived()
         {
-            if (DmaCounterEventReceived != null)
-                DmaCounterEventReceived(this);
+            DmaCounterEventReceived?.Invoke(this);
         }
 
         protected virtual void OnPldFifoOverflowEventReceived()
         {
-            if (PldFifoOverflowEventReceived != null)
-                PldFifoOverflowEventReceived(this);
+            PldFifoOverflowEventReceived?.Invoke(this);
         }
 
         protected virtual void OnTimerEventReceived(TimerEventArgs eventArgs)
         {
-            if (TimerEventReceived != null)
-                TimerEventReceived(this, eventArgs);
+            TimerEventReceived?.Invoke(this, eventArgs);
         }
 
         protected virtual void OnShortCircuitEventReceived()
         {
-            if (ShortCircuitEventReceived != null)
-                ShortCircuitEventReceived(this);
+            ShortCircuitEventReceived?.Invoke(this);
         }
 
         /// <summary>

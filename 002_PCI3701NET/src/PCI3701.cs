@@ -175,59 +175,39 @@ namespace PCI3701_NET
 
         protected virtual void OnCounterOverflowEventReceived()
         {
-            // The same null-check-then-invoke pattern is used by all raisers below.
-            if (CounterOverflowEventReceived != null)
-            {
-                CounterOverflowEventReceived(this);
-            }
+            // Each raiser reads its event once, so a handler removed on another thread cannot
+            // leave it null at the call.
+            CounterOverflowEventReceived?.Invoke(this);
         }
 
         protected virtual void OnEndOfSequenceEventReceived(EndOfSequenceEventArgs eventArgs)
         {
-            if (EndOfSequenceEventReceived != null)
-            {
-                EndOfSequenceEventReceived(this, eventArgs);
-            }
+            EndOfSequenceEventReceived?.Invoke(this, eventArgs);
         }
 
         protected virtual void OnDmaEventReceived(DmaEventArgs eventArgs)
         {
-            if (DmaEventReceived != null)
-            {
-                DmaEventReceived(this, eventArgs);
-            }
+            DmaEventReceived?.Invoke(this, eventArgs);
         }
 
         protected virtual void OnDmaCounterEventReceived()
         {
-            if (DmaCounterEventReceived != null)
-            {
-                DmaCounterEventReceived(this);
-            }
+            DmaCounterEventReceived?.Invoke(this);
         }
 
         protected virtual void OnPldFifoOverflowEventReceived()
         {
-            if (PldFifoOverflowEventReceived != null)
-            {
-                PldFifoOverflowEventReceived(this);
-            }
+            PldFifoOverflowEventReceived?.Invoke(this);
         }
 
         protected virtual void OnTimerEventReceived(TimerEventArgs eventArgs)
         {
-            if (TimerEventReceived != null)
-            {
-                TimerEventReceived(this, eventArgs);
-            }
+            TimerEventReceived?.Invoke(this, eventArgs);
         }
 
         protected virtual void OnShortCircuitEventReceived()
         {
-            if (ShortCircuitEventReceived != null)
-            {
-                ShortCircuitEventReceived(this);
-            }
+            ShortCircuitEventReceived?.Invoke(this);
         }
 
         #endregion
