@@ -16,7 +16,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AMissingFileThrowsAndALineWithoutAColonHoldsNoName()
+        public void AMissingFileThrowsAndALineWithoutAColonIsSkipped()
         {
             Assert.Throws<Exception>(() => new FileDatabase("missing.dat"));
 
@@ -24,7 +24,7 @@ namespace Tests
             File.WriteAllLines(path, new[] { "no colon here", "3:Three" });
             var database = new FileDatabase(path);
             File.Delete(path);
-            Assert.Null(database.GetTransducerNameByIndex(0));
+            Assert.Equal("Unknown", database.GetTransducerNameByIndex(0));
             Assert.Equal("Three", database.GetTransducerNameByIndex(3));
         }
     }

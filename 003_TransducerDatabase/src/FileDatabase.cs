@@ -21,7 +21,7 @@ namespace TransducerDatabase
             {
                 string line = string.Empty;
                 while( (line = sr.ReadLine()) != null )
-                    if( !line.Contains("/*") && line.Length != 0 ) 
+                    if( !line.Contains("/*") && line.Split(':').Length == 2 ) 
                         records.Add( new FileDatabaseRecord( line) );
             }
         }
