@@ -96,9 +96,10 @@ namespace TransducerSequence
                 return;
             }
 
+            StreamReader fileReader = null;
             try
             {
-                StreamReader fileReader = new StreamReader("../../Utils/LVDT.dat");
+                fileReader = new StreamReader("../../Utils/LVDT.dat");
                 for (int i = 0; i < transducersCount; ++i)
                 {
                     string line = fileReader.ReadLine();
@@ -113,7 +114,7 @@ namespace TransducerSequence
                         // Blank lines, lines starting with "/" and lines whose number before ':'
                         // differs from the board's index are skipped. i-- retries the same index
                         // on the next line, so the file must list types in the board's order. A
-                        // line without ':' throws and ends loading.
+                        // line without ':' throws and ends loading; the catch closes the file.
                         if (line.Length < 1 || line.StartsWith("/") || Convert.ToByte(line.Remove(line.IndexOf(':'))) != transducersIndexes[i])
                         {
                             i--;
@@ -129,6 +130,8 @@ namespace TransducerSequence
             }
             catch (Exception e)
             {
+                if (fileReader != null)
+                    fileReader.Close();
                 MessageBox.Show("Unable to open LVDT.dat!\n" + e.ToString());
             }
         }
@@ -246,7 +249,7 @@ namespace TransducerSequence
 
             if (!checkAndGetSequenceBeforeInterruptCount(ref sequenceBeforeInterrupt))
             {
-                MessageBox.Show("Number of channels * sequence count must be pair!");
+                MessageBox.Show(sequenceBeforeInterrupt == 0 ? "Sequence before interrupt must be a positive whole number!" : "Number of channels * sequence count must be pair!");
                 return;
             }
 
