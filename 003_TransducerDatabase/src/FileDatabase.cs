@@ -21,8 +21,12 @@ namespace TransducerDatabase
             {
                 string line = string.Empty;
                 while( (line = sr.ReadLine()) != null )
-                    if( !line.Contains("/*") && line.Split(':').Length == 2 ) 
-                        records.Add( new FileDatabaseRecord( line) );
+                    if( !line.Contains("/*") && line.Length != 0 ) 
+                    {
+                        // A line the record cannot read leaves its name null and is skipped.
+                        FileDatabaseRecord record = new FileDatabaseRecord( line);
+                        if( record.Name != null ) records.Add( record );
+                    }
             }
         }
 
