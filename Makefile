@@ -14,9 +14,9 @@ test: build
 	xvfb-run -a dotnet test tests/Tests.csproj --no-build
 
 run: build
-	cd 004_TransducerSequence/bin/Debug && mono TransducerSequence.exe
+	cd TransducerSequence/bin/Debug && mono TransducerSequence.exe
 
 example: build
-	mono examples/BoardInfo/bin/Debug/BoardInfo.exe 004_TransducerSequence/Utils/LVDT.dat
+	mono examples/BoardInfo/bin/Debug/BoardInfo.exe TransducerSequence/Utils/LVDT.dat
 
 .PHONY: build test run example

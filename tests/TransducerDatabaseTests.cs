@@ -10,7 +10,7 @@ namespace Tests
         [Fact]
         public void FileDatabaseNamesTheTypesOfLvdtDat()
         {
-            var database = new FileDatabase(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../004_TransducerSequence/Utils/LVDT.dat"));
+            var database = new FileDatabase(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../TransducerSequence/Utils/LVDT.dat"));
             Assert.Equal(" LVDT 10 mm", database.GetTransducerNameByIndex(1));
             Assert.Equal("Unknown", database.GetTransducerNameByIndex(9));
         }

@@ -24,7 +24,7 @@ namespace Tests
 
         private static TransducerSequence.TransducerSequence ShowForm()
         {
-            Directory.SetCurrentDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../004_TransducerSequence/bin/Debug"));
+            Directory.SetCurrentDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../TransducerSequence/bin/Debug"));
             var form = new TransducerSequence.TransducerSequence();
             form.Show();
             Pump(100);
