@@ -145,14 +145,14 @@ namespace PCI3702_NET
         /// </summary>
         public static int GetBoardCount()
         {
-            byte index = 0;
+            byte boardCount = 0;
 
-            if (DllImport.i_PCI3702_GetNumberOfBoards(out index) != 0)
+            if (DllImport.i_PCI3702_GetNumberOfBoards(out boardCount) != 0)
             {
                 return -1;
             }
 
-            return index;
+            return boardCount;
         }
         #endregion
         /// <summary>
@@ -216,7 +216,7 @@ namespace PCI3702_NET
             {
                 // argsSize counts 32-bit words. For example, argsSize 3 copies 12 bytes and yields
                 // 3 uints.
-                byte[] tmp = new byte[argsSize*4];
+                byte[] rawValues = new byte[argsSize*4];
 
                 endOfSequenceEventArgs.fifoOverflow = (overflow != 0);
                 endOfSequenceEventArgs.interruptMask = mask;
@@ -226,11 +226,11 @@ namespace PCI3702_NET
                 endOfSequenceEventArgs.args = new uint[argsSize];
 
                 // If argsSize is 0 this copies nothing and args stays empty.
-                Marshal.Copy(args, tmp, 0, (int)argsSize*4);
+                Marshal.Copy(args, rawValues, 0, (int)argsSize*4);
                 for (int i = 0; i < argsSize; i++)
                 {
                     // Decodes each 4-byte word using the machine's byte order.
-                    endOfSequenceEventArgs.args[i] = BitConverter.ToUInt32(tmp, i*4);
+                    endOfSequenceEventArgs.args[i] = BitConverter.ToUInt32(rawValues, i*4);
                 }
 
                 OnEndOfSequenceEventReceived(endOfSequenceEventArgs);

@@ -19,13 +19,13 @@ namespace TransducerDatabase
         /// </summary>
         public FileDatabaseRecord(string line)
         {
-            string[] lineSplitter = line.Split(':');
-            if ((lineSplitter == null) || (lineSplitter.Length != 2))
+            string[] fields = line.Split(':');
+            if ((fields == null) || (fields.Length != 2))
                 return;
 
             // Throws if the text is not a whole number from 0 to 255.
-            this.index = Convert.ToByte(lineSplitter[0]);
-            this.name = lineSplitter[1];
+            this.index = Convert.ToByte(fields[0]);
+            this.name = fields[1];
         }
 
         public byte Index { get { return this.index; } }
