@@ -51,7 +51,7 @@ namespace TransducerSequence {
             this.transducerTypeCombo = new System.Windows.Forms.ComboBox();
             this.transducerTypeLabel = new System.Windows.Forms.Label();
             this.sequenceBeforeInterruptText = new System.Windows.Forms.TextBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.sequenceBeforeInterruptLabel = new System.Windows.Forms.Label();
             this.actionBox = new System.Windows.Forms.GroupBox();
             this.stopButton = new System.Windows.Forms.Button();
             this.startButton = new System.Windows.Forms.Button();
@@ -266,7 +266,7 @@ namespace TransducerSequence {
             this.sequenceBox.Controls.Add(this.transducerTypeCombo);
             this.sequenceBox.Controls.Add(this.transducerTypeLabel);
             this.sequenceBox.Controls.Add(this.sequenceBeforeInterruptText);
-            this.sequenceBox.Controls.Add(this.label2);
+            this.sequenceBox.Controls.Add(this.sequenceBeforeInterruptLabel);
             this.sequenceBox.Location = new System.Drawing.Point(405, 12);
             this.sequenceBox.Name = "sequenceBox";
             this.sequenceBox.Size = new System.Drawing.Size(375, 84);
@@ -300,14 +300,14 @@ namespace TransducerSequence {
             this.sequenceBeforeInterruptText.TabIndex = 4;
             this.sequenceBeforeInterruptText.Text = "1";
             // 
-            // label2
+            // sequenceBeforeInterruptLabel
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(6, 53);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(136, 13);
-            this.label2.TabIndex = 3;
-            this.label2.Text = "Sequence before interrupt :";
+            this.sequenceBeforeInterruptLabel.AutoSize = true;
+            this.sequenceBeforeInterruptLabel.Location = new System.Drawing.Point(6, 53);
+            this.sequenceBeforeInterruptLabel.Name = "sequenceBeforeInterruptLabel";
+            this.sequenceBeforeInterruptLabel.Size = new System.Drawing.Size(136, 13);
+            this.sequenceBeforeInterruptLabel.TabIndex = 3;
+            this.sequenceBeforeInterruptLabel.Text = "Sequence before interrupt :";
             // 
             // actionBox
             // 
@@ -411,7 +411,7 @@ namespace TransducerSequence {
         private System.Windows.Forms.Button stopButton;
         private System.Windows.Forms.Button startButton;
         private System.Windows.Forms.TextBox sequenceBeforeInterruptText;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label sequenceBeforeInterruptLabel;
         private ZedGraph.ZedGraphControl chartControl;
         private System.Windows.Forms.Timer displayTimer;
         private System.Windows.Forms.ComboBox transducerTypeCombo;
