@@ -138,8 +138,7 @@ namespace PCI3701_NET
             } 
             
             // Crea el objeto para devolver.
-            PCI3701 device = new PCI3701 { index = index, handle = deviceHandle };
-            return device;
+            return new PCI3701 { index = index, handle = deviceHandle };
         }
 
         /// <summary>
@@ -153,7 +152,7 @@ namespace PCI3701_NET
             {
                 return -1;
             }
-            return (Int32)boardCount;
+            return boardCount;
         }
 
         /// <summary>
@@ -164,8 +163,7 @@ namespace PCI3701_NET
         {
             // The returned text is copied into a managed string. The native buffer stays with the
             // driver.
-            IntPtr pc_ErrorMessage = DllImport.pc_PCI3701_GetLastError(handle);
-            return Marshal.PtrToStringAnsi(pc_ErrorMessage);
+            return Marshal.PtrToStringAnsi(DllImport.pc_PCI3701_GetLastError(handle));
 
         }
 
@@ -229,12 +227,12 @@ namespace PCI3701_NET
             {
                 // argsSize counts 32-bit values. For example, argsSize 3 means 12 bytes are
                 // copied.
-                Byte[] rawValues = new Byte[(Int32)argsSize * 4];
+                Byte[] rawValues = new Byte[argsSize * 4];
 
                 endOfSequenceEventArgs.fifoOverflow = (overflow != 0);
                 endOfSequenceEventArgs.interruptMask = mask;
                 endOfSequenceEventArgs.size = argsSize;
-                endOfSequenceEventArgs.args = new UInt32[(Int32)argsSize];
+                endOfSequenceEventArgs.args = new UInt32[argsSize];
 
                 // args must point to at least argsSize * 4 readable bytes.
                 Marshal.Copy(args, rawValues, 0, (Int32)argsSize * 4);
