@@ -73,7 +73,7 @@ namespace TransducerSequence
                 return;
             }
 
-            for (byte i = inputCount; i < 16; ++i)
+            for (byte i = inputCount; i < channelsBox.Length; ++i)
             {
                 channelsBox[i].Enabled = false;
             }
@@ -89,7 +89,7 @@ namespace TransducerSequence
             byte[] transducersIndexes = new byte[255];
             byte transducersCount = 0;
 
-            if ((ret = board.GetAvailableTransducerTypes(transducersIndexes,(byte) 255,out transducersCount)) != 0)
+            if ((ret = board.GetAvailableTransducerTypes(transducersIndexes,(byte)transducersIndexes.Length,out transducersCount)) != 0)
             {
                 MessageBox.Show("GetAvailableTransducerTypes error : " + ret);
                 Close();
@@ -272,9 +272,9 @@ namespace TransducerSequence
             channelArray = getChannelArray();
             startChart();
 
-            ret = board.InitAndStartTransducerSequence((ushort)0, sequenceBeforeInterrupt, (byte)selectedChannelsCount, 
-                                                       channelArray, transducerTypes, 0u, (byte)0, (byte)0, 
-                                                       0u);
+            ret = board.InitAndStartTransducerSequence(0, sequenceBeforeInterrupt, (byte)selectedChannelsCount, 
+                                                       channelArray, transducerTypes, 0, 0, 0, 
+                                                       0);
             if (ret != 0)
             {
                 MessageBox.Show("Error starting acquisition : " + ret);
